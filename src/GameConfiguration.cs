@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameConfiguration : GameEngineConfiguration<GameConfiguration> {
+    [Header("Game Specific")]
+    public bool dummy;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameData 
+{
+	public GameData () 
+    {
+	}
+}
