@@ -271,6 +271,7 @@ public class RunnerMaster: MonoBehaviour, IGameEngineAnimatedCharacter
 		
 		character.characterDelegate = this;
 		character.EnableRagdoll();
+		hasUnfrozenBodies = true;
 		
 		auSteps.Stop();
 		

@@ -1,0 +1,5 @@
+public enum TurnDirection {
+	None,
+	Left,
+	Right
+}

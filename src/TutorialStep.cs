@@ -1,0 +1,9 @@
+/// <summary>
+/// Tutorial progress: one step per corner passed.
+/// </summary>
+public enum TutorialStep {
+	None,
+	FirstTurn,
+	SecondTurn,
+	ThirdTurn
+}
