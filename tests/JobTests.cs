@@ -155,12 +155,12 @@ public class JobTests
         scene.Frames(10);
         Assert.Equal("MenuSummary", scene.Menu());
         Assert.False(scene.runnerMaster.isDead);
-        Assert.Contains(GameObject.Find("GlitterManager").GetComponentsInChildren<Glitter>(), g => true);
+        Assert.NotEmpty(GameObject.Find("GlitterManager").GetComponentsInChildren<Glitter>());
 
         scene.Click("ButtonReplay");
         Assert.Equal(2, Play.Save.getInt(Defs.keyStage, 1));
         Assert.Equal("Stage 2", Play.Text("TextStage"));
-        Assert.False(GameObject.Find("GlitterManager") != null);
+        Assert.Null(GameObject.Find("GlitterManager"));
 
         scene = Play.Start(folder);
         Assert.Equal(2, scene.gameResetter.currentStage);
@@ -193,7 +193,7 @@ public class JobTests
         scene.Until(() => scene.Menu() == "MenuSummary");
         scene.Click("ButtonCharacters");
         scene.Frames(1);
-        Assert.Equal("Best 12 Turns".Substring(5), Play.Text("TextBest"));
+        Assert.Equal("12 Turns", Play.Text("TextBest"));
         Transform content = GameObject.Find("Content").transform;
         Assert.Equal("Ninja", content.GetChild(1).FindChild("TextName").GetComponent<UnityEngine.UI.Text>().text);
         Assert.False(content.GetChild(1).FindChild("ImageLock").gameObject.activeSelf);
