@@ -35,7 +35,7 @@ public class GameEngineAudio
 
     public void Click(bool vibrate)
     {
-        PlayOneShot(click);
+        Click();
     }
 
     public void PlayOneShot(AudioClip clip)

@@ -75,7 +75,8 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             active = value;
-            Engine.Awaken(this);
+            if (value)
+                Engine.Awaken(this);
         }
 
         public bool CompareTag(string tag)
