@@ -284,7 +284,7 @@ public class GameScene
     }
 
     /// <summary>
-    /// Clicks the button on the active object of that name.
+    /// Clicks the button on the active object of that name, then runs one frame.
     /// </summary>
     public void Click(string name)
     {
@@ -293,6 +293,7 @@ public class GameScene
             Console.WriteLine("no button " + name);
         else
             target.GetComponent<Button>().onClick.Invoke();
+        Engine.Frame();
     }
 
     public void Show()

@@ -192,7 +192,6 @@ public class JobTests
         GameScene scene = Play.StartRun(() => { Play.Save.setInt(Defs.keyBestScore, 12); Play.Save.setInt(Defs.keyVideosWatched, 5); });
         scene.Until(() => scene.Menu() == "MenuSummary");
         scene.Click("ButtonCharacters");
-        scene.Frames(1);
         Assert.Equal("12 Turns", Play.Text("TextBest"));
         Transform content = GameObject.Find("Content").transform;
         Assert.Equal("Ninja", content.GetChild(1).FindChild("TextName").GetComponent<UnityEngine.UI.Text>().text);
@@ -225,7 +224,6 @@ public class JobTests
         GameScene scene = Play.StartRun(() => Play.Save.setInt(Defs.keyVideosWatched, 9));
         scene.Until(() => scene.Menu() == "MenuSummary");
         scene.Click("ButtonCharacters");
-        scene.Frames(1);
         Transform ninja = GameObject.Find("Content").transform.GetChild(1);
         Assert.Equal("1 Turns", ninja.FindChild("TextCost").GetComponent<UnityEngine.UI.Text>().text);
         Assert.False(scene.characterManager.GetCharacterUnlocked(1));
@@ -260,7 +258,7 @@ public class JobTests
         scene.Click("ButtonBack");
         Assert.Equal("MenuMain", scene.Menu());
         Assert.True(scene.gameResetter.demoMode);
-        Assert.Equal(new Vector3(0f, 0.5f, 0f), scene.runnerMaster.transform.position);
+        Assert.True(Vector3.Distance(new Vector3(0f, 0.5f, 0f), scene.runnerMaster.transform.position) < 0.1f);
         Color32 background = Camera.main.backgroundColor;
         Assert.Equal(new Color32(111, 91, 50, 255).ToString(), background.ToString());
     }

@@ -18,11 +18,11 @@ public class RuleTests
         List<CreateDirection> directions = new List<CreateDirection>();
         List<Vector3> positions = new List<Vector3>();
         List<bool> goals = new List<bool>();
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; ((Cube)scene.cubeManager.cubes[i]).gameObject.activeSelf; i++)
             cubes.Add((Cube)scene.cubeManager.cubes[i]);
         for (int i = 0; i < 740; i++)
         {
-            if (i >= 8)
+            if (i == cubes.Count)
                 cubes.Add(scene.cubeManager.CreateCube(false));
             if (i >= 1)
                 turns.Add(cubes[i - 1].turnDirection);
