@@ -75,7 +75,7 @@ public class JobTests
         Assert.True(scene.runnerMaster.GetComponent<Animator>().speed > 0.45f);
         Assert.Equal("3", Play.Text("TextTurns"));
 
-        scene.Frames(60);
+        scene.TurnUntil(() => GameResetter.score == 4);
         Assert.False(scene.runnerMaster.isDead);
         Cube[] cubes = scene.cubeManager.GetComponentsInChildren<Cube>();
         Assert.Contains(cubes, c => c.isTouched && c.transform.localScale.x < 1f);
