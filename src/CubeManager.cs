@@ -233,7 +233,7 @@ public class CubeManager : MonoBehaviour {
 			cube = GetFreeCube();
 		}
 		
-		cube.transform.position = pos;
+		cube.transform.localPosition = pos;
 		// The cube index only grows within a run, which lets GetNextTurnDirection tell cubes ahead
 		// from reused ones behind.
 		cube.Activate(nextCubeIndex++, spawn);

@@ -126,12 +126,13 @@ public class GameResetter : MonoBehaviour
 	}
 
     /// <summary>
-    /// Reset first: it sets isTutorial false and the normal speed, which are then overridden.
+    /// demoMode is cleared before Reset, which reads it to show the stats; Reset sets isTutorial
+    /// false and the normal speed, which are then overridden.
     /// </summary>
     public void ResetForTutorial()
     {
-        Reset();
         demoMode = false;
+        Reset();
         isTutorial = true;
         gameSpeed = Defs.TUTORIAL_RUN_SPEED;
     }

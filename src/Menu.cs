@@ -74,6 +74,7 @@ public class Menu : GameEngineMenu
         if (_title == null) return;
 
         Transform _titleV = menuBackNext.FindChild("TitleV");
+        if (_titleV == null) _titleV = transform.FindChild("TitleV");
         if (_titleV == null) return;
 
         // An empty titleText leaves the text from the layout in place.
@@ -94,8 +95,7 @@ public class Menu : GameEngineMenu
         _title.gameObject.SetActive(false);
         _titleV.gameObject.SetActive(true);
 
-        // TitleV is moved to the menu root, so it is no longer found under MenuBackNext when the
-        // title is placed again.
+        // TitleV is moved to the menu root, where it is found when the title is placed again.
         _titleV.SetParent(this.transform);
     }
 
