@@ -23,7 +23,7 @@ public class CharacterManager : MonoBehaviour {
 	}
 	
 	public int UnlockCharactersWithScore(int score) {
-		int diamondsUnlocked = 0;
+		int charactersUnlocked = 0;
 		int videosWatched = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(Defs.keyVideosWatched, 0);
 		for(int i = 0; i < characterInfos.Length; i++) {
 			CharacterInfo characterInfo = characterInfos[i];
@@ -32,10 +32,10 @@ public class CharacterManager : MonoBehaviour {
 			if(score + videosWatched >= characterInfo.diamondsNeeded && !characterInfo.isUnlocked) {
 				// Unlock
 				characterInfo.Unlock();
-				diamondsUnlocked++;
+				charactersUnlocked++;
 			}
 		}
-		return diamondsUnlocked;
+		return charactersUnlocked;
 	}
 	
 	public void UnlockAchievementsWithScore(int score) {

@@ -51,8 +51,7 @@ public class MenuCharacter : GameEngineMenu {
 		// unchanged and selection does nothing.
 		if (characterNodes != null) {
 			for (int i = 0; i < characterNodes.Length; i++) {
-				CharacterNode cpcharacterNode = characterNodes[i];
-				cpcharacterNode.UpdateUnlockState (i);
+				characterNodes[i].UpdateUnlockState (i);
 			}
 		}
 		SelectCharacter (characterManager.selectedIndex);

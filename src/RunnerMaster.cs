@@ -508,27 +508,27 @@ public class RunnerMaster: MonoBehaviour, IGameEngineAnimatedCharacter
     
     private TrailRenderer AddTrailToCharacterPart(Transform trPart, string name)
     {
-    	var foreTransform = trPart;
-    	if(foreTransform == null)
+    	var partTransform = trPart;
+    	if(partTransform == null)
     	{
 	    	// Lookup order is the given transform, then an exact name match, then a name that
 	    	// contains the text. An existing TrailRenderer is reused, and null comes back if no
 	    	// foot is found.
-	    	foreTransform = FindChildByNameRecursive(name, character.gameObject.transform, CompareMode.Same);
+	    	partTransform = FindChildByNameRecursive(name, character.gameObject.transform, CompareMode.Same);
     	}
-    	if(foreTransform == null)
+    	if(partTransform == null)
     	{
-    		foreTransform = FindChildByNameRecursive(name, character.gameObject.transform, CompareMode.Contain);	
+    		partTransform = FindChildByNameRecursive(name, character.gameObject.transform, CompareMode.Contain);	
     	}
-    	if(foreTransform != null)
+    	if(partTransform != null)
     	{
-        	var trailRenderer = foreTransform.gameObject.GetComponent< TrailRenderer >();
+        	var trailRenderer = partTransform.gameObject.GetComponent< TrailRenderer >();
     		if(trailRenderer == null)
     		{    			
     			GameObject goTrail = (GameObject)Instantiate(prefabTrail);
     			if(goTrail != null)
     			{
-    				goTrail.transform.SetParent(foreTransform);
+    				goTrail.transform.SetParent(partTransform);
     				goTrail.transform.localPosition = Vector3.zero;
     				goTrail.transform.localRotation = Quaternion.identity;
     				
@@ -623,7 +623,7 @@ public class RunnerMaster: MonoBehaviour, IGameEngineAnimatedCharacter
 	
 	private void Turn(TurnDirection turnDirection)
 	{
-		float A = GameResetter.gameSpeed;
+		float speed = GameResetter.gameSpeed;
 
         switch (turnDirection)
         {
@@ -635,12 +635,12 @@ public class RunnerMaster: MonoBehaviour, IGameEngineAnimatedCharacter
 	                {
 	                    float turn = moveDirection.x > 0f ? 1 : -1;
 	                    moveDirection.x = 0f;
-	                    moveDirection.z = A * turn;
+	                    moveDirection.z = speed * turn;
 	                }
 	                else if (moveDirection.z != 0f)
 	                {
 	                    float turn = moveDirection.z < 0f ? 1 : -1;
-	                    moveDirection.x = A * turn;
+	                    moveDirection.x = speed * turn;
 	                    moveDirection.z = 0f;
 	                }
 	            	
@@ -655,12 +655,12 @@ public class RunnerMaster: MonoBehaviour, IGameEngineAnimatedCharacter
 	                {
 	                    float turn = moveDirection.x > 0f ? -1 : 1;
 	                    moveDirection.x = 0f;
-	                    moveDirection.z = A * turn;
+	                    moveDirection.z = speed * turn;
 	                }
 	                else if (moveDirection.z != 0f)
 	                {
 	                    float turn = moveDirection.z < 0f ? -1 : 1;
-	                    moveDirection.x = A * turn;
+	                    moveDirection.x = speed * turn;
 	                    moveDirection.z = 0f;
 	                }
 
