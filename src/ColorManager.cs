@@ -147,15 +147,15 @@ public class ColorManager {
 		switch(currentColor) {
 		case GameColor.Standard:
 			// Alpha below 255 makes the summary background see-through.
-			return new Color32((byte)46, (byte)67, (byte)84, (byte)114);
+			return new Color32(46, 67, 84, 114);
 		case GameColor.Orange:
-			return new Color32((byte)89, (byte)74, (byte)46, (byte)114);
+			return new Color32(89, 74, 46, 114);
 		case GameColor.Green:
-			return new Color32((byte)46, (byte)84, (byte)48, (byte)122);
+			return new Color32(46, 84, 48, 122);
 		case GameColor.Red:
-			return new Color32((byte)84, (byte)46, (byte)46, (byte)115);
+			return new Color32(84, 46, 46, 115);
 		case GameColor.Yellow:
-			return new Color32((byte)121, (byte)122, (byte)30, (byte)148);
+			return new Color32(121, 122, 30, 148);
 		}
 		return Color.yellow;
 	}

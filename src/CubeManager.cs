@@ -306,8 +306,7 @@ public class CubeManager : MonoBehaviour {
 			int reIndex = i % MAX_CUBES;
 			Cube cube = (Cube)cubes[reIndex];
 			if(cube.index >= lastTouchedCube.index && cube.createDirection != runnerDir) {
-				TurnDirection turnDir = GetTurnDirection(runnerDir, cube.createDirection);
-				return turnDir;
+				return GetTurnDirection(runnerDir, cube.createDirection);
 			}
 		}
 		return TurnDirection.None;

@@ -113,8 +113,7 @@ public class Menu : GameEngineMenu
         if (scrollPositionKey != string.Empty)
             key = scrollPositionKey;
 
-        string scrollKey = key + "." + scrollRect.name + ".ScrollPosition.x";
-        return scrollKey;
+        return key + "." + scrollRect.name + ".ScrollPosition.x";
     }
 
     public void SaveScrollPosition(UnityEngine.UI.ScrollRect scrollRect)
