@@ -174,15 +174,15 @@ public class CubeManager : MonoBehaviour {
 				finalTurnAdded = true;
 				directionCount = Int32.MaxValue;
 			}else{
-				int i = 0;
+				int extraLength = 0;
 				// For the first TURNS_BEFORE_ALLOW_SHARP_CORNERS turns the range shifts up by one,
 				// so early straights are one cube longer.
 				if(turnCubesAdded <= TURNS_BEFORE_ALLOW_SHARP_CORNERS) {
-					i = 1;
+					extraLength = 1;
 				}else {
-					i = 0;
+					extraLength = 0;
 				}
-				directionCount = fixedRandom.Random(MIN_STRAIGHT_LEN + i, MAX_STRAIGHT_LEN + i);
+				directionCount = fixedRandom.Random(MIN_STRAIGHT_LEN + extraLength, MAX_STRAIGHT_LEN + extraLength);
 			}
 			
 			// The turn is stored on the previous cube, the corner where the runner must turn; the
